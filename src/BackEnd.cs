@@ -7,6 +7,7 @@ public class BackEnd : MonoBehaviour
 {
 
         public Canvas loadingCanvas;
+        public string serverURL;
         // Use this for initialization
         void Start ()
         {
@@ -112,12 +113,12 @@ public class BackEnd : MonoBehaviour
                         // apart.
                         string[] pair = field.Split (':');
                         for (int x = 0; x < pair.Length; x+=2) {
-                                // The match is by substring, and break only leaves the inner loop,
-                                // so a later matching field overwrites an earlier one.
+                                // The match is by substring, so the first field whose name contains
+                                // the key wins.
                                 if (pair [x].Contains (key)) {
                                         returnVal = pair [x + 1];
                                         returnVal = returnVal.Replace ("\"", "");
-                                        break;
+                                        return returnVal;
                                 }
                         }
                 }
@@ -126,42 +127,72 @@ public class BackEnd : MonoBehaviour
 
         public IEnumerator LoginWWWRequest (string username, string password, RequestFailed rf, RequestSuccess rs)
         {
-                yield return null;
+                WWWForm form = new WWWForm ();
+                form.AddField ("username", username);
+                form.AddField ("password", password);
+                yield return StartCoroutine (WaitWWWRequest ("login", form, rf, rs));
         }
 
         public IEnumerator RegisterWWWRequest (string username, string password, string email, RequestFailed rf, RequestSuccess rs)
         {
-                yield return null;
+                WWWForm form = new WWWForm ();
+                form.AddField ("username", username);
+                form.AddField ("password", password);
+                form.AddField ("email", email);
+                yield return StartCoroutine (WaitWWWRequest ("register", form, rf, rs));
         }
 
         public IEnumerator LevelUploadWWWRequest (string q_a, string q_l, string level_name, string level_data, string level_info, RequestFailed rf, RequestSuccess rs)
         {
-                yield return null;
+                WWWForm form = new WWWForm ();
+                form.AddField ("q-a", q_a);
+                form.AddField ("q-l", q_l);
+                form.AddField ("q-id", PlayerPrefs.GetString ("BackEnd_q-id", "0"));
+                form.AddField ("username", PlayerPrefs.GetString ("Backend_username", ""));
+                form.AddField ("level-name", level_name);
+                form.AddField ("level-data", level_data);
+                form.AddField ("level-info", level_info);
+                yield return StartCoroutine (WaitWWWRequest ("upload", form, rf, rs));
         }
 
         public IEnumerator ChallengeWWWRequest (RequestFailed rf, RequestSuccess rs)
         {
-                yield return null;
+                yield return StartCoroutine (WaitWWWRequest ("challenge", new WWWForm (), rf, rs));
         }
 
         public IEnumerator ResponseWWWRequest (string qa, string ql, RequestFailed rf, RequestSuccess rs)
         {
-                yield return null;
+                WWWForm form = new WWWForm ();
+                form.AddField ("q-a", qa);
+                form.AddField ("q-l", ql);
+                yield return StartCoroutine (WaitWWWRequest ("response", form, rf, rs));
         }
 
         public IEnumerator AllNewLevelsWWWRequest (RequestFailed rf, RequestSuccess rs, string range = "1-1000")
         {
-                yield return null;
+                WWWForm form = new WWWForm ();
+                form.AddField ("range", range);
+                yield return StartCoroutine (WaitWWWRequest ("levels", form, rf, rs));
         }
 
         public IEnumerator DownloadLevelWWWRequest (string levelID, RequestFailed rf, RequestSuccess rs)
         {
-                yield return null;
+                WWWForm form = new WWWForm ();
+                form.AddField ("level-id", levelID);
+                yield return StartCoroutine (WaitWWWRequest ("download", form, rf, rs));
         }
 
-        IEnumerator WaitWWWRequest ()
+        IEnumerator WaitWWWRequest (string request, WWWForm form, RequestFailed rf, RequestSuccess rs)
         {
-                yield return null;
+                if (loadingCanvas) loadingCanvas.GetComponent<Canvas>().enabled = true;
+                WWW www = new WWW (serverURL + request, form);
+                yield return www;
+                disableLoadingIndicator ();
+                if (www.error == null) {
+                        if (rs != null) rs (www.text);
+                } else if (rf != null) {
+                        rf (www.error);
+                }
         }
 
         public void onChallengeFailed (string result)

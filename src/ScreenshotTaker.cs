@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ScreenshotTaker : MonoBehaviour {
+	public void takeScreenshot (string file) {
+		Application.CaptureScreenshot(file);
+	}
+}
