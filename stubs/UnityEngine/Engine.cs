@@ -82,6 +82,13 @@ namespace UnityEngine
 			}
 		}
 
+		// Objects whose path ends with the given names, inactive ones included (GameObject.Find skips those).
+		public static GameObject[] FindAll(string path)
+		{
+			string[] parts = path.Split('/').Where(p => p.Length > 0).ToArray();
+			return SceneObjects().Where(g => g.MatchesPath(parts, path.StartsWith("/"))).ToArray();
+		}
+
 		public static void Frames(int count) { for (int i = 0; i < count; i++) Frame(); }
 		public static void Seconds(float seconds) { Frames((int)Math.Ceiling(seconds / FrameTime - 1e-4)); }
 
