@@ -252,7 +252,7 @@ public static class Scenes
 		GameObject rabbit = Obj("rabbit", null, 0, 0, typeof(Rigidbody2D), typeof(Animation), typeof(AudioSource), typeof(AudioSource),
 			typeof(Player), typeof(Emotions), typeof(ThemeSwitcher), typeof(MenuGUI), typeof(RandomFunEngine), typeof(StarOverjumpDetector), typeof(globalSounds));
 		rabbit.tag = "Player";
-		Box<Rigidbody2D>(rabbit, 2, 3).mass = 4;
+		Box<Rigidbody2D>(rabbit, 2, 3).mass = 2;
 
 		GameObject upper = Obj("upper_body", Obj("body_complete", rabbit, 0, 0), 0, 0.5f);
 		GameObject hand = Obj("hand_right_open", Obj("arm_right", upper, 0.8f, 0), 0.2f, 0);

@@ -375,9 +375,7 @@ public class Emotions : MonoBehaviour {
 		rabbit.GetComponent<Animation>()["jumpface"].layer = 3;
 		rabbit.GetComponent<Animation>()["jumpface"].wrapMode = WrapMode.Once;
 		rabbit.GetComponent<Animation>().Play("jumpface");
-		// Sets the weight of "jump", not "jumpface", so the face clip keeps its current weight;
-		// the trailing comment says this is for the face.
-		rabbit.GetComponent<Animation>()["jump"].weight = 0.2f;//for face
+		rabbit.GetComponent<Animation>()["jumpface"].weight = 0.2f;//for face
 	}	
 	
 	public void holdBomb()

@@ -21,5 +21,16 @@ public class FPSCounter : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
 	{
+		timeleft -= Time.deltaTime;
+		accum += Time.timeScale / Time.deltaTime;
+		++frames;
+
+		// Shows the average over the interval, then starts counting again.
+		if (timeleft <= 0.0f) {
+			GetComponent<GUIText>().text = (accum / frames).ToString ("f2") + " FPS";
+			timeleft = updateInterval;
+			accum = 0.0f;
+			frames = 0;
+		}
 	}
 }

@@ -898,7 +898,7 @@ public class LevelEditor : MonoBehaviour
 
         // The goal is always written, even while inactive and unplaced. canPlayLevel, not the
         // file, enforces that it is placed before upload.
-        writeGOData(writer, GameObject.Find("levelGoal"));
+        writeGOData(writer, levelGoal);
         writer.Close();
     }
 

@@ -479,7 +479,6 @@ public class Player : MonoBehaviour {
 		//start the game once the start button has been pressed
 		if (!isGameStart && isStartButtonPressed) {
 
-			// soundtrackMode is read but not used below.
 			int soundtrackMode = PlayerPrefs.GetInt("Soundtrack", 0);
 
 			int tCur = PlayerPrefs.GetInt("SoundtrackCurated", 0);
@@ -496,7 +495,10 @@ public class Player : MonoBehaviour {
 			}
 			// World 1 from level 13 on always uses soundtrack[3] and leaves the rotation counter
 			// unchanged.
-			if(levelGoal.currentWorld ==1 && 
+			// An editor level plays the soundtrack chosen in the editor.
+			if(levelGoal.currentWorld < 0){
+				GetComponents<AudioSource>()[1].clip = soundtrack[soundtrackMode];
+			}else if(levelGoal.currentWorld ==1 && 
 			   levelGoal.currentLevel>=13){
 				// The second AudioSource carries the music; the first is used for effects and
 				// voice clips.
@@ -1000,6 +1002,12 @@ public class Player : MonoBehaviour {
 	}
 
 	private void CheckToRegainPower () {
+		if (allowJumpback) {
+			regaintimer += Time.deltaTime;
+			if (regaintimer >= TIMERREGAINPOWER) {
+				RegainPower ();
+			}
+		}
 	}
 
 	private void RegainPower () {
@@ -1011,6 +1019,7 @@ public class Player : MonoBehaviour {
 	}
 	
 	public void jumpBackIfStarMissed (GameObject star) {
+		StartCoroutine (jumpBackIfStarMissedRoutine (star));
 	}
 	private IEnumerator jumpBackIfStarMissedRoutine (GameObject star) {
 		StarOverjumpDetector starOverjumpDetector = GetComponent<StarOverjumpDetector>();
@@ -1178,6 +1187,17 @@ public class Player : MonoBehaviour {
  * ---------------------------------------*/
 
 	private void checkIfJumpBackPossible () {
+		if (isGameStart && isGrounded) {
+			if (movedDistance < 0.1f) {
+				notMovedTimer -= Time.deltaTime;
+			} else {
+				notMovedTimer = NOTMOVEDTIMER;
+			}
+			if (notMovedTimer <= 0) {
+				allowJumpback = true;
+			}
+			checkIfShowTutorialCardAutoJumpback ();
+		}
 	}
 	
 	public void buttonJumpBack () {

@@ -16,7 +16,7 @@ public class RandomSky : MonoBehaviour {
 
 	// refresh sky background by theme 
 	public void refreshSky(){
-		int id = 0;
+		int id = PlayerPrefs.GetInt("BackGroundTheme", 0);
 		Material[] mats = materials;
 		MeshRenderer renderer = this.GetComponent<MeshRenderer>();
 		switch(id){

@@ -30,6 +30,7 @@ public class SettingsMenu : MonoBehaviour
 		if(isSettingsMenu){
 			
 			leButtonSizeSlider = GameObject.Find ("LEButtonSizeSlider").GetComponent<Slider> ();
+			buttoSizeTestButton = GameObject.Find ("ButtonSizeTestButton").GetComponent<Button> ();
 
 			// The key is spelled as in SoundTrackVolumenChanged; both must match, or the saved
 			// volume is not found.
@@ -83,8 +84,7 @@ public class SettingsMenu : MonoBehaviour
 			toggleBG.Add(GameObject.Find ("LEActionPanel/LESubMenus/BackPanel/ToggleLEBackground2").GetComponent<Toggle> ());
 			toggleBG.Add(GameObject.Find ("LEActionPanel/LESubMenus/BackPanel/ToggleLEBackground3").GetComponent<Toggle> ());
 
-			int backgroundTheme = 0;
-			// The first background toggle is selected whatever "BackGroundTheme" holds.
+			int backgroundTheme = PlayerPrefs.GetInt ("BackGroundTheme", 0);
 			toggleBG [backgroundTheme].isOn = true;
 
 			clickSound = GameObject.Find ("rabbit").GetComponent<MenuGUI> ().clickSound;

@@ -42,6 +42,8 @@ public class ThemeSwitcher : MonoBehaviour {
 	
 	public void activateTheme(int themeID) {
 		if(themeID == 1) loadSpaceTheme();
+		else if(themeID == 2) loadGreenSkyTheme();
+		else if(themeID == 3) loadPinkSkyTheme();
 		else loadBlueSkyTheme();
 	}
 
