@@ -388,7 +388,7 @@ public static class Scenes
 		Box<BoxCollider2D>(Obj("drink", null, 61, 3, typeof(Rigidbody2D), typeof(Drink)), 0.6f, 0.6f).GetComponent<Drink>().glassSound = Clip("bottleBreak");
 
 		GameObject far = Obj("farStructure", null, 90, 0, typeof(SleepAndAwake));
-		WoodPiece("wood", 0, 0).transform.SetParent(far.transform, false);
+		WoodPiece("farWood", 0, 0).transform.SetParent(far.transform, false);
 		Obj("supportStructure", null, 64, -1, typeof(SupportStructureDestroyer));
 		Box<Rigidbody2D>(Obj("vehicle", null, -20, 0, typeof(Rigidbody2D), typeof(HingeJoint2D), typeof(Vehicle)), 2, 1);
 	}
