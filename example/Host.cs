@@ -42,6 +42,8 @@ public class Host
 			Say("missing arguments: " + line);
 		} catch (FormatException) {
 			Say("bad number: " + line);
+		} catch (ArgumentException) {
+			Say("bad argument: " + line);
 		}
 	}
 
