@@ -1,12 +1,14 @@
 // Stand-in for the game's online server (not the real one): in-memory users, challenges and levels.
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
+using System.Web;
 
 namespace GameServer
 {
@@ -62,19 +64,11 @@ namespace GameServer
 
 		static Dictionary<string, string> ReadForm(HttpListenerRequest request)
 		{
-			Dictionary<string, string> form = new Dictionary<string, string>();
-			string body;
 			using (StreamReader reader = new StreamReader(request.InputStream, request.ContentEncoding ?? Encoding.UTF8))
-				body = reader.ReadToEnd();
-			foreach (string part in body.Split('&'))
 			{
-				if (part.Length == 0)
-					continue;
-				int eq = part.IndexOf('=');
-				string key = WebUtility.UrlDecode(eq < 0 ? part : part.Substring(0, eq));
-				form[key] = eq < 0 ? "" : WebUtility.UrlDecode(part.Substring(eq + 1));
+				NameValueCollection fields = HttpUtility.ParseQueryString(reader.ReadToEnd());
+				return fields.AllKeys.Where(k => k != null).ToDictionary(k => k, k => fields[k]);
 			}
-			return form;
 		}
 
 		string Answer(string name, Dictionary<string, string> form)
@@ -113,10 +107,7 @@ namespace GameServer
 					return UseChallenge(Field(form, "q-a")) ? Json("success", "1") : Code(403);
 				case "upload":
 				{
-					string creator = null;
-					foreach (KeyValuePair<string, User> user in users)
-						if (user.Value.id == Field(form, "q-id"))
-							creator = user.Key;
+					string creator = users.Where(u => u.Value.id == Field(form, "q-id")).Select(u => u.Key).FirstOrDefault();
 					if (creator == null || !UseChallenge(Field(form, "q-a")))
 						return Code(403);
 					Level level = new Level { id = levels.Count + 1, name = Field(form, "level-name"), creator = creator, info = Field(form, "level-info"), data = Field(form, "level-data") };

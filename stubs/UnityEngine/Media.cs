@@ -103,7 +103,7 @@ namespace UnityEngine
 	// Legacy animation: states are made on first use; Play stops the other states of the same layer.
 	public class Animation : Behaviour
 	{
-		private readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+		private Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 
 		public AnimationState this[string name]
 		{
@@ -129,7 +129,7 @@ namespace UnityEngine
 		internal override Component CloneFor(GameObject owner)
 		{
 			Animation copy = (Animation)base.CloneFor(owner);
-			typeof(Animation).GetField("states", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(copy, new Dictionary<string, AnimationState>());
+			copy.states = new Dictionary<string, AnimationState>();
 			return copy;
 		}
 	}
@@ -137,8 +137,8 @@ namespace UnityEngine
 	// Keeps the parameters and prints each trigger; the host calls what the state machine's events would.
 	public class Animator : Behaviour
 	{
-		public readonly List<string> triggers = new List<string>();
-		private readonly Dictionary<string, int> integers = new Dictionary<string, int>();
+		public List<string> triggers = new List<string>();
+		private Dictionary<string, int> integers = new Dictionary<string, int>();
 
 		public void SetTrigger(string name)
 		{
@@ -151,7 +151,8 @@ namespace UnityEngine
 		internal override Component CloneFor(GameObject owner)
 		{
 			Animator copy = (Animator)base.CloneFor(owner);
-			copy.triggers.Clear();
+			copy.triggers = new List<string>();
+			copy.integers = new Dictionary<string, int>();
 			return copy;
 		}
 	}

@@ -132,9 +132,7 @@ namespace UnityEngine
 
 		public static GameObject Find(string path)
 		{
-			string[] parts = path.Split('/').Where(p => p.Length > 0).ToArray();
-			bool anchored = path.StartsWith("/");
-			return Engine.SceneObjects().FirstOrDefault(g => g.activeInHierarchy && g.MatchesPath(parts, anchored));
+			return Engine.FindAll(path).FirstOrDefault(g => g.activeInHierarchy);
 		}
 
 		internal bool MatchesPath(string[] parts, bool anchored)
@@ -188,7 +186,6 @@ namespace UnityEngine
 		{
 			for (Type t = c.GetType(); t != typeof(Component); t = t.BaseType) {
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-					if (f.Name == "gameObject" || f.Name == "children" || f.Name == "parentTransform") continue;
 					object v = f.GetValue(c);
 					Object o = v as Object;
 					if (o != null && map.ContainsKey(o)) f.SetValue(c, map[o]);
