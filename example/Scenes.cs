@@ -175,9 +175,10 @@ public static class Scenes
 	{
 		Obj("EventSystem", null, 0, 0, typeof(EventSystem));
 
-		GameObject cam = Obj("CameraA", null, 1, -0.5f, typeof(Camera), typeof(AudioSource), typeof(CameraMovement));
+		GameObject cam = Obj("Main Camera", null, 1, -0.5f, typeof(Camera), typeof(AudioSource), typeof(CameraMovement));
 		cam.tag = "MainCamera";
 		cam.transform.localPosition = new Vector3(1, -0.5f, -10);
+		Obj("CameraA", null, 0, 0, typeof(Camera), typeof(AudioSource));
 
 		Obj("bushPlane", null, 0, -1, typeof(SpriteRenderer));
 		Obj("hillPlane", null, 0, 3, typeof(SpriteRenderer));

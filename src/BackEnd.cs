@@ -197,7 +197,7 @@ public class BackEnd : MonoBehaviour
 
         public void onChallengeFailed (string result)
         {
-
+                GetComponent<LevelUpload> ().onUploadFailed (result);
         }
 
         //translates the error code to a more propper/readable format

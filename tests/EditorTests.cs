@@ -297,6 +297,20 @@ public class EditorTests : GameTest
 		Clean();
 	}
 
+	// A downloaded level starts its run in the editor's Start: a star on the rabbit's start is collected.
+	[Fact]
+	public void AStarOnTheStartOfAHandedLevelIsCollected()
+	{
+		string file = Path.Combine(dataPath, "level_1.txt");
+		Directory.CreateDirectory(dataPath);
+		File.WriteAllLines(file, new[] { "1;0;0", "star(Clone);50;0;1;0;0;0;1;1", "star(Clone);55;0;1;0;0;0;1;1" });
+		PlayerPrefs.SetString("LevelEditorLoadLevel", file);
+		Run("load levelEditor", "frames 3");
+		Assert.Equal(1, Rabbit.getCollectedStars());
+		Assert.Single(Engine.FindAll("star(Clone)"));
+		Clean();
+	}
+
 	[Fact]
 	public void ClearAllAsksFirstAndContinueEmptiesTheLevel()
 	{
@@ -345,13 +359,30 @@ public class EditorTests : GameTest
 		Clean();
 	}
 
+	// Three stars placed on one spot are three stars to collect.
+	[Fact]
+	public void StarsLeftOnOneSpotAreEachCollected()
+	{
+		Editor();
+		Run("call LevelEditorCanvas LevelEditor cameraMoveRight true", "frames 74", "call LevelEditorCanvas LevelEditor cameraMoveRight false");
+		Run("click " + Items + "SpecialsButton");
+		for (int i = 0; i < 3; i++) Run("click " + Items + "SpecialsItems/StarButton");
+		Drag(31, 0, 66, 0);
+		MenuClick("RunLEButton");
+		Run("click HUDCanvas/GoButton", "seconds 6");
+		Assert.Equal("super good!", Get<Text>("ScoreboardPanel/ResultText").text);
+		Clean();
+	}
+
 	// A physics run keeps the editor's view: no HUD, the rabbit stays, and stop reopens at the same place.
 	[Fact]
 	public void PhysicsRunLeavesTheRabbitAndStopKeepsTheCamera()
 	{
 		Editor();
 		Run("call LevelEditorCanvas LevelEditor cameraMoveRight true", "frames 10", "call LevelEditorCanvas LevelEditor cameraMoveRight false");
+		Run("call LevelEditorCanvas LevelEditor cameraZoomIn true", "frames 6", "call LevelEditorCanvas LevelEditor cameraZoomIn false");
 		Vector3 view = Camera.main.transform.position;
+		float zoom = Camera.main.orthographicSize;
 		MenuClick("RunPhyButton");
 		Assert.Equal(1, Time.timeScale);
 		Assert.True(Rabbit.isLevelEditorRunPHY);
@@ -364,6 +395,7 @@ public class EditorTests : GameTest
 		Assert.Equal(0, Time.timeScale);
 		Assert.False(Rabbit.isLevelEditorRunPHY);
 		Assert.Equal(view.x, Camera.main.transform.position.x, 3);
+		Assert.Equal(zoom, Camera.main.orthographicSize, 3);
 		Assert.False(PlayerPrefs.HasKey("Camera_PosX"));
 		Clean();
 	}
@@ -405,7 +437,7 @@ public class EditorTests : GameTest
 	public void GreenAndPinkBackgroundsColourTheSkyAndSurviveATestRun()
 	{
 		Editor();
-		Camera cam = Camera.main;
+		Camera cam = Get<Camera>("CameraA");
 		Color blue = cam.backgroundColor;
 		Run("call LevelEditorCanvas SettingsMenu SetGreenSkyBG", "frames 1");
 		Assert.Equal(2, PlayerPrefs.GetInt("BackGroundTheme"));
@@ -418,12 +450,26 @@ public class EditorTests : GameTest
 		MenuClick("RunLEButton");
 		Assert.Equal("1;3;0", File.ReadAllLines(LevelFile)[0]);
 		Run("click " + Items + "LEMenuButton", "frames 2");
-		Assert.Equal(new Color(0.996f, 0.7839f, 0.97647f, 0f), Camera.main.backgroundColor);
+		Assert.Equal(new Color(0.996f, 0.7839f, 0.97647f, 0f), Get<Camera>("CameraA").backgroundColor);
 		Assert.StartsWith("skyPink", Get<MeshRenderer>("randomSky").material.name);
 		Assert.True(Get<Toggle>(Menu + "BackPanel/ToggleLEBackground3").isOn);
 		Assert.False(Get<Toggle>(Menu + "BackPanel/ToggleLEBackground1").isOn);
 		Run("call LevelEditorCanvas SettingsMenu SetBlueSkyBG", "frames 1");
-		Assert.Equal(blue, Camera.main.backgroundColor);
+		Assert.Equal(blue, Get<Camera>("CameraA").backgroundColor);
+		Clean();
+	}
+
+	// The theme dresses the background camera; the editing zoom stays.
+	[Fact]
+	public void TheSpaceBackgroundBlackensTheSkyAndKeepsTheZoom()
+	{
+		Editor();
+		Assert.Equal(15, Camera.main.orthographicSize);
+		Run("call LevelEditorCanvas SettingsMenu SetSpaceBG", "frames 1");
+		Assert.Equal(new Color(0, 0, 0), Get<Camera>("CameraA").backgroundColor);
+		Assert.False(Obj("bushPlane").activeSelf);
+		Assert.False(Obj("randomSky").activeSelf);
+		Assert.Equal(15, Camera.main.orthographicSize);
 		Clean();
 	}
 

@@ -156,6 +156,18 @@ public class OnlineTests : GameTest
 	}
 
 	[Fact]
+	public void UploadWithTheServerGoneEndsOnTheError()
+	{
+		LogIn();
+		EditLevel(3);
+		server.Stop();
+		Run("click LESubMenus/SubmitButton", "frames 10");
+		Assert.Equal("Upload error!", Get<Text>("LevelEditorHint/HintPanel/TextCustom").text);
+		Assert.True(Obj("LevelEditorHint/HintPanel/BtnHideHint").activeSelf);
+		NoErrors();
+	}
+
+	[Fact]
 	public void UploadWithFewerThanThreeStarsSaysWhatIsMissing()
 	{
 		LogIn();

@@ -27,6 +27,7 @@ public class PlayTests : GameTest
 		Assert.Equal("Level 1 - 3", Get<Text>("HUDCanvas/LevelStartPanel/TextLevelName").text);
 		Assert.False(Obj("HUDCanvas/GoButton").activeSelf);
 		Assert.True(Printed("animator HUDCanvas: startPanelAnimation"));
+		Assert.Equal(15, Camera.main.orthographicSize);
 		Run("call HUDCanvas HUD startGameAfterDelay", "frames 1");
 		Assert.True(Rabbit.isGameStart);
 		Assert.False(Obj("HUDCanvas/LevelStartPanel").activeSelf);
@@ -267,17 +268,17 @@ public class PlayTests : GameTest
 	public void MagicBallIsHeldThrownAndBurnsWhatIsNear()
 	{
 		StartLevel();
-		Run("seconds 4.2");
+		Run("seconds 4.5");
 		Assert.True(Rabbit.holdsBomb);
 		Assert.Equal("1", Get<Text>("MagicBallText").text);
 		GameObject ball = Obj("magicBall(Clone)");
 		Assert.True(ball.GetComponent<Collider2D>().isTrigger);
+		// Held over the pillar, the throw turns the trigger contact into a collision.
 		Run("click HUDCanvas/CtrlButtonsR/MagicBallButton", "frames 1");
 		Assert.True(ball.GetComponent<MagicBall>().isActivated);
 		Assert.False(ball.GetComponent<Collider2D>().isTrigger);
 		Assert.True(ball.GetComponent<Rigidbody2D>().velocity.y > 0);
 		Assert.False(Get<Button>("MagicBallButton").interactable);
-		Run("set magicBall(Clone) Transform position 52,0,1", "frames 2");
 		Assert.True(Printed("particles explosionParticles(Clone)"));
 		Assert.False(ball.activeSelf);
 		Assert.True(Field<bool>(Get<Pillar>("pillar_long"), "isBurned"));

@@ -150,17 +150,21 @@ namespace UnityEngine
 			if (c is MonoBehaviour) Invoke((MonoBehaviour)c, "Awake");
 		}
 
+		// Repeats until nothing new starts: what a Start creates starts before the frame's physics.
 		private static void RunStarts()
 		{
+			bool any = false;
 			foreach (GameObject g in SceneObjects()) {
 				foreach (Component c in g.components.ToArray()) {
 					MonoBehaviour mb = c as MonoBehaviour;
 					if (mb == null || mb.started || !mb.awoken || !mb.enabled || !Object.Alive(mb) || !g.activeInHierarchy) continue;
 					mb.started = true;
+					any = true;
 					IEnumerator routine = Invoke(mb, "Start") as IEnumerator;
 					if (routine != null) StartCoroutine(mb, routine);
 				}
 			}
+			if (any) RunStarts();
 		}
 
 		private static void Broadcast(string message)

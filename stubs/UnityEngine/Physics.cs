@@ -40,8 +40,15 @@ namespace UnityEngine
 	public class Collider2D : Behaviour
 	{
 		private static int counter;
-		internal readonly int id = ++counter;
+		internal int id = ++counter;
 		public bool isTrigger;
+
+		internal override Component CloneFor(GameObject owner)
+		{
+			Collider2D copy = (Collider2D)base.CloneFor(owner);
+			copy.id = ++counter;
+			return copy;
+		}
 
 		public Rigidbody2D attachedRigidbody
 		{
@@ -132,20 +139,21 @@ namespace UnityEngine
 					Rigidbody2D a = all[i].attachedRigidbody, b = all[j].attachedRigidbody;
 					if ((!a && !b) || (a && a == b) || !boxes[i].Overlaps2D(boxes[j])) continue;
 					Collider2D first = all[i].id < all[j].id ? all[i] : all[j], second = first == all[i] ? all[j] : all[i];
-					now[((long)first.id << 32) | (uint)second.id] = new[] { first, second };
+					// A trigger contact and a collision contact of one pair are two contacts.
+					now[((long)first.id << 33) | ((long)second.id << 1) | (first.isTrigger || second.isTrigger ? 1L : 0L)] = new[] { first, second };
 				}
 			}
-			foreach (KeyValuePair<long, Collider2D[]> pair in now) Contact(pair.Value[0], pair.Value[1], contacts.ContainsKey(pair.Key) ? "Stay" : "Enter");
+			foreach (KeyValuePair<long, Collider2D[]> pair in now) Contact(pair.Value[0], pair.Value[1], contacts.ContainsKey(pair.Key) ? "Stay" : "Enter", (pair.Key & 1) == 1);
 			foreach (KeyValuePair<long, Collider2D[]> pair in contacts) {
-				if (!now.ContainsKey(pair.Key) && pair.Value[0] && pair.Value[1]) Contact(pair.Value[0], pair.Value[1], "Exit");
+				if (!now.ContainsKey(pair.Key) && pair.Value[0] && pair.Value[1]) Contact(pair.Value[0], pair.Value[1], "Exit", (pair.Key & 1) == 1);
 			}
 			contacts = now;
 		}
 
-		private static void Contact(Collider2D a, Collider2D b, string phase)
+		private static void Contact(Collider2D a, Collider2D b, string phase, bool trigger)
 		{
 			if (!a || !b) return;
-			if (a.isTrigger || b.isTrigger) {
+			if (trigger) {
 				Engine.Send(a.gameObject, "OnTrigger" + phase + "2D", b);
 				Engine.Send(b.gameObject, "OnTrigger" + phase + "2D", a);
 				return;
