@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
@@ -20,7 +21,8 @@ public class Host
 
 	public void Execute(string line)
 	{
-		string[] words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		// Words are split at spaces; a name with spaces, such as "Main Camera", goes in double quotes.
+		string[] words = Regex.Matches(line, "\"[^\"]*\"|\\S+").Select(m => m.Value.Trim('"')).ToArray();
 		if (words.Length == 0 || words[0].StartsWith("#")) return;
 		try {
 			switch (words[0]) {

@@ -115,7 +115,7 @@ namespace UnityEngine
 
 	public static class Physics2D
 	{
-		private static Dictionary<long, Collider2D[]> contacts = new Dictionary<long, Collider2D[]>();
+		private static Dictionary<(int, int, bool), Collider2D[]> contacts = new Dictionary<(int, int, bool), Collider2D[]>();
 
 		internal static void Clear() { contacts.Clear(); }
 
@@ -133,19 +133,19 @@ namespace UnityEngine
 			}
 			Collider2D[] all = Colliders().ToArray();
 			Bounds[] boxes = all.Select(c => c.bounds).ToArray();
-			Dictionary<long, Collider2D[]> now = new Dictionary<long, Collider2D[]>();
+			Dictionary<(int, int, bool), Collider2D[]> now = new Dictionary<(int, int, bool), Collider2D[]>();
 			for (int i = 0; i < all.Length; i++) {
 				for (int j = i + 1; j < all.Length; j++) {
 					Rigidbody2D a = all[i].attachedRigidbody, b = all[j].attachedRigidbody;
 					if ((!a && !b) || (a && a == b) || !boxes[i].Overlaps2D(boxes[j])) continue;
 					Collider2D first = all[i].id < all[j].id ? all[i] : all[j], second = first == all[i] ? all[j] : all[i];
 					// A trigger contact and a collision contact of one pair are two contacts.
-					now[((long)first.id << 33) | ((long)second.id << 1) | (first.isTrigger || second.isTrigger ? 1L : 0L)] = new[] { first, second };
+					now[(first.id, second.id, first.isTrigger || second.isTrigger)] = new[] { first, second };
 				}
 			}
-			foreach (KeyValuePair<long, Collider2D[]> pair in now) Contact(pair.Value[0], pair.Value[1], contacts.ContainsKey(pair.Key) ? "Stay" : "Enter", (pair.Key & 1) == 1);
-			foreach (KeyValuePair<long, Collider2D[]> pair in contacts) {
-				if (!now.ContainsKey(pair.Key) && pair.Value[0] && pair.Value[1]) Contact(pair.Value[0], pair.Value[1], "Exit", (pair.Key & 1) == 1);
+			foreach (KeyValuePair<(int, int, bool), Collider2D[]> pair in now) Contact(pair.Value[0], pair.Value[1], contacts.ContainsKey(pair.Key) ? "Stay" : "Enter", pair.Key.Item3);
+			foreach (KeyValuePair<(int, int, bool), Collider2D[]> pair in contacts) {
+				if (!now.ContainsKey(pair.Key) && pair.Value[0] && pair.Value[1]) Contact(pair.Value[0], pair.Value[1], "Exit", pair.Key.Item3);
 			}
 			contacts = now;
 		}
