@@ -112,7 +112,7 @@ public class BackEnd : MonoBehaviour
                         // Only flat JSON works. A value containing a comma or colon is split
                         // apart.
                         string[] pair = field.Split (':');
-                        for (int x = 0; x < pair.Length; x+=2) {
+                        for (int x = 0; x + 1 < pair.Length; x+=2) {
                                 // The match is by substring, so the first field whose name contains
                                 // the key wins.
                                 if (pair [x].Contains (key)) {

@@ -10,19 +10,19 @@ public class ForeGroundMover : MonoBehaviour
 	 private float X;
 	 private float Y;
 	
-	// Update is called once per frame
-	void Update ()
+	// Called once the object has left the camera's view
+	void OnBecameInvisible ()
 	{
 		Debug.Log("in");
 		backPos = gameObject.transform.position;
 		print(backPos );
 
-		// Each frame moves the object by twice width and height. With width 14.22 that is 28.44
-		// units per frame.
+		// Moves the object ahead by twice width and height. With width 14.22 that is 28.44
+		// units.
 		X = backPos.x + width * 2; 
 		Y = backPos.y + height * 2;
 		
-	gameObject.transform.position= new Vector3(X,Y, 0);	
+	gameObject.transform.position= new Vector3(X,Y, backPos.z);	
 	  
 	
 	}

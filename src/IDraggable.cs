@@ -104,6 +104,7 @@ public class IDraggable : MonoBehaviour
 		if (!LE) {
 			return;
 		}
+		isMouseDown = false;
 		
 		if (rabbit.isLevelEditorMode && !LE.isCamearaManipulationActive && !LEobjMani.isBusy () && !GameObject.Find ("LevelEditorHint").GetComponent<LevelEditorHint> ().isActive ()) {
 			
@@ -113,8 +114,7 @@ public class IDraggable : MonoBehaviour
 			}
 
 			
-			// These are only reset when the same guards pass; otherwise the press state stays set.
-			isMouseDown = false;
+			// This is only reset when the same guards pass.
 			rabbit.isLevelEditorMoveObjects = false;
 			LEobjMani.enableAt (this.gameObject, false);
 		}

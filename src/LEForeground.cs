@@ -102,6 +102,7 @@ public class LEForeground : MonoBehaviour {
     private void OnMouseUp()
     {
         if (this.tag != "baseline") return;
+        isMouseDown = false;
         if (rabbit.isLevelEditorMode && !LE.isCamearaManipulationActive
             && GameObject.Find("LevelEditorHint") && !GameObject.Find("LevelEditorHint").GetComponent<LevelEditorHint>().isActive())
         {
@@ -109,7 +110,6 @@ public class LEForeground : MonoBehaviour {
             {
                 return;
             }
-            isMouseDown = false;
             rabbit.isLevelEditorMoveObjects = false;
             RaycastHit2D hit;
             Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
@@ -135,6 +135,7 @@ public class LEForeground : MonoBehaviour {
     {
         GameObject[] objects = GameObject.FindGameObjectsWithTag("baseline");
         bool hasRight = false;
+        float minRightPos = 0f;
         // This is the starting floor for the search. Only segments at or right of -1000 can set
         // the left limit.
         float maxLeftPos = -1000f;
@@ -151,10 +152,11 @@ public class LEForeground : MonoBehaviour {
                     maxLeftDragPos = obj.GetComponent<MeshCollider>().bounds.max.x + obj.GetComponent<MeshCollider>().bounds.extents.x - 0.1f;
                 }
             }
-            if (!hasRight)
+            if (!hasRight || obj.transform.position.x < minRightPos)
             {
                 if (obj.transform.position.x > this.transform.position.x)
                 {
+                    minRightPos = obj.transform.position.x;
                     // This mirrors the left limit: the neighbour's left edge less its half-width,
                     // plus 0.1.
                     maxRightDragPos = obj.GetComponent<MeshCollider>().bounds.min.x - obj.GetComponent<MeshCollider>().bounds.extents.x + 0.1f;

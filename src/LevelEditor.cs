@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.IO;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Drives the level editor scene: pauses time while editing, places prefabs relative to the camera,
@@ -202,6 +203,7 @@ public class LevelEditor : MonoBehaviour
             }
             else
             {
+                disableItemPlaceButtons();
                 panelWoodItems.SetActive(false);
                 panelStoneItems.SetActive(false);
                 panelGlassItems.SetActive(true);
@@ -854,7 +856,7 @@ public class LevelEditor : MonoBehaviour
     /// </summary>
     void saveLevel()
     {
-        StreamWriter writer = new StreamWriter(Application.persistentDataPath + "/level.txt");
+        using StreamWriter writer = new StreamWriter(Application.persistentDataPath + "/level.txt");
 
         Wood[] items1 = Object.FindObjectsOfType<Wood>();
         Stone[] items2 = Object.FindObjectsOfType<Stone>();
@@ -904,23 +906,23 @@ public class LevelEditor : MonoBehaviour
 
     /// <summary>
     /// The name is written as-is, including any "(Clone)" suffix. loadLevel matches names by
-    /// prefix, so the suffix does no harm. Floats use the current culture's format, and loadLevel
-    /// parses them with the same culture.
+    /// prefix, so the suffix does no harm. Floats use the invariant culture's format, and loadLevel
+    /// parses them with the same culture, so a level reads the same on every device.
     /// </summary>
     void writeGOData(StreamWriter writer, GameObject go)
     {
         string data = string.Empty;
         data += go.name + ";";
-        data += string.Empty + go.transform.position.x + ";";
-        data += string.Empty + go.transform.position.y + ";";
-        data += string.Empty + go.transform.position.z + ";";
+        data += string.Empty + go.transform.position.x.ToString(CultureInfo.InvariantCulture) + ";";
+        data += string.Empty + go.transform.position.y.ToString(CultureInfo.InvariantCulture) + ";";
+        data += string.Empty + go.transform.position.z.ToString(CultureInfo.InvariantCulture) + ";";
 
-        data += string.Empty + go.transform.localRotation.eulerAngles.x + ";";
-        data += string.Empty + go.transform.localRotation.eulerAngles.y + ";";
-        data += string.Empty + go.transform.localRotation.eulerAngles.z + ";";
+        data += string.Empty + go.transform.localRotation.eulerAngles.x.ToString(CultureInfo.InvariantCulture) + ";";
+        data += string.Empty + go.transform.localRotation.eulerAngles.y.ToString(CultureInfo.InvariantCulture) + ";";
+        data += string.Empty + go.transform.localRotation.eulerAngles.z.ToString(CultureInfo.InvariantCulture) + ";";
 
-        data += string.Empty + go.transform.localScale.x + ";";
-        data += string.Empty + go.transform.localScale.y;
+        data += string.Empty + go.transform.localScale.x.ToString(CultureInfo.InvariantCulture) + ";";
+        data += string.Empty + go.transform.localScale.y.ToString(CultureInfo.InvariantCulture);
 
         writer.WriteLine(data);
     }
@@ -1189,14 +1191,14 @@ public class LevelEditor : MonoBehaviour
                     // after the x coordinate parses and passes the 2310 limit. A record whose x
                     // fails to parse, or whose y or z fails to parse, leaves addToList false and
                     // is skipped.
-                    if (float.TryParse(itemData[1], out position.x))
+                    if (float.TryParse(itemData[1], NumberStyles.Float, CultureInfo.InvariantCulture, out position.x))
                     {
                         // Records placed beyond x = 2310 are dropped on load. This is 30 units
                         // past MAX_PLACEPOS_X (2280), which bounds where placeBaseLine may start a
                         // new piece.
                         if (position.x <= 2310f)
                         {
-                            if (float.TryParse(itemData[2], out position.y) && float.TryParse(itemData[3], out position.z))
+                            if (float.TryParse(itemData[2], NumberStyles.Float, CultureInfo.InvariantCulture, out position.y) && float.TryParse(itemData[3], NumberStyles.Float, CultureInfo.InvariantCulture, out position.z))
                             {
                                 if (prefab)
                                 {
@@ -1225,7 +1227,7 @@ public class LevelEditor : MonoBehaviour
 
                     if (itemData.Length > 4)
                     {
-                        if (float.TryParse(itemData[4], out rotation.x) && float.TryParse(itemData[5], out rotation.y) && float.TryParse(itemData[6], out rotation.z))
+                        if (float.TryParse(itemData[4], NumberStyles.Float, CultureInfo.InvariantCulture, out rotation.x) && float.TryParse(itemData[5], NumberStyles.Float, CultureInfo.InvariantCulture, out rotation.y) && float.TryParse(itemData[6], NumberStyles.Float, CultureInfo.InvariantCulture, out rotation.z))
                         {
                             // Rotate applies the saved Euler angles on top of the identity
                             // rotation used at Instantiate, so the result equals the saved local
@@ -1237,7 +1239,7 @@ public class LevelEditor : MonoBehaviour
 
                     if (itemData.Length > 7)
                     {
-                        if (float.TryParse(itemData[7], out scale.x) && float.TryParse(itemData[8], out scale.y))
+                        if (float.TryParse(itemData[7], NumberStyles.Float, CultureInfo.InvariantCulture, out scale.x) && float.TryParse(itemData[8], NumberStyles.Float, CultureInfo.InvariantCulture, out scale.y))
                         {
 
                             // Baseline (ground) pieces keep their prefab scale. Only their

@@ -68,6 +68,7 @@ public class LevelEditorHint : MonoBehaviour
 		this.showHintCustom(txt);
 		this.continueBtn.gameObject.SetActive(true);
 		this.cancelBtn.gameObject.SetActive(true);
+		this.continueBtn.onClick.RemoveAllListeners();
 		if (del != null)
 		{
 			this.continueBtn.onClick.AddListener(delegate()

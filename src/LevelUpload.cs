@@ -57,6 +57,10 @@ public class LevelUpload : MonoBehaviour
 			string text2 = GameObject.Find("LevelEditorCanvas/LEActionPanel/LESubMenus/BackPanel/LevelInfo").GetComponent<InputField>().text;
 			base.StartCoroutine(this.backend.LevelUploadWWWRequest(keyValue, qL, text, level_data, text2, rqFailed, rqSuccess));
 		}
+		else
+		{
+			this.onUploadFailed(result);
+		}
 	}
 	private void onUploadSuccess(string result)
 	{

@@ -136,7 +136,7 @@ public class Login : MonoBehaviour
 		if (keyValue.Length > 0)
 		{
 			PlayerPrefs.SetString("BackEnd_q-id", keyValue);
-			PlayerPrefs.SetString("BackEnd_q-s", this.passwordField.text);
+			PlayerPrefs.SetString("BackEnd_q-s", string.Empty);
 			PlayerPrefs.SetString("Backend_username", this.usernameField.text);
 			this.cancel();
 			if (this.onLoggedIn != null)

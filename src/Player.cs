@@ -1290,7 +1290,7 @@ public class Player : MonoBehaviour {
 			jumpButtonPressed = false;
 			return true;
 		} else if (Input.GetMouseButtonDown(0) && currentButton != "MagicBallButton" && currentButton != "PauseButton") {
-			return false;
+			return true;
 		}
 		return false;
 	}

@@ -163,7 +163,7 @@ public class ScoreboardMenu : MonoBehaviour
 			buttonPlayPanel.SetActive (false);
 		}
 
-		if (buttonPlayPanel) {
+		if (buttonPanel) {
 			buttonPanel.SetActive (false);
 		}
 	}
@@ -173,7 +173,7 @@ public class ScoreboardMenu : MonoBehaviour
 			buttonPlayPanel.SetActive (true);
 		}
 
-		if (buttonPlayPanel) {
+		if (buttonPanel) {
 			buttonPanel.SetActive (false);
 		}
 

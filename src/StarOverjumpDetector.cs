@@ -68,6 +68,7 @@ public class StarOverjumpDetector : MonoBehaviour {
 	
 	public void didFinishJump() {
 		StartCoroutine(reCheckLastOverjumpedStar());
+		StartCoroutine(getStarsToCheck());
 	}
 	
 	public bool isInOverjumpRegion(Vector3 starPosition) {

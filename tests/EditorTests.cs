@@ -174,6 +174,12 @@ public class EditorTests : GameTest
 		Run("mouse down 74.9 -5", "mouse up 74.9 -5", "click " + Manip + "DeleteButton", "frames 1");
 		Assert.Single(Ground);
 		Assert.Equal(74.9f - 54.9f, Camera.main.transform.position.x, 3);
+
+		// The nearest piece on the right bounds the drag, whichever of them was made first.
+		File.WriteAllLines(LevelFile, new[] { "1;0;0", "LEForeground(Clone);214.6;-11.47;1;0;0;0;1;1", "LEForeground(Clone);140;-11.47;1;0;0;0;1;1" });
+		Editor();
+		Run("mouse down 54.9 -5", "mouse move 100 -5", "mouse up 100 -5");
+		Assert.Equal(new[] { 0f, 54.9f, 140f, 214.6f }, Ground.Select(g => g.transform.position.x).OrderBy(x => x));
 		Clean();
 	}
 
@@ -256,9 +262,17 @@ public class EditorTests : GameTest
 	}
 
 	// Header: theme and soundtrack; objects past x 2310 and unknown names are dropped; ground keeps its
-	// own scale; the goal line moves the scene's goal.
+	// own scale; the goal line moves the scene's goal. A device with a decimal comma reads and writes
+	// the file as every other device does.
 	[Fact]
 	public void ALevelFileLoadsByTheRules()
+	{
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try { LoadAndSaveALevelFile(); } finally { CultureInfo.CurrentCulture = culture; }
+	}
+
+	void LoadAndSaveALevelFile()
 	{
 		Directory.CreateDirectory(dataPath);
 		File.WriteAllLines(LevelFile, new[] {
@@ -281,6 +295,8 @@ public class EditorTests : GameTest
 		Assert.Equal(new Vector3(40, 2, 0), Pos("levelGoal"));
 		Assert.Equal(2, PlayerPrefs.GetInt("BackGroundTheme"));
 		Assert.Equal(5, PlayerPrefs.GetInt("Soundtrack"));
+		MenuClick("RunLEButton");
+		Assert.EndsWith(";2;1.5", File.ReadAllLines(LevelFile).First(l => l.StartsWith("wood_squareFab(Clone);")));
 		Clean();
 	}
 

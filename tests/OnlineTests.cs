@@ -76,6 +76,7 @@ public class OnlineTests : GameTest
 		LogIn();
 		Assert.Equal(Post("login", "username", "bob", "password", "pw")["q-id"], PlayerPrefs.GetString("BackEnd_q-id"));
 		Assert.Equal("bob", PlayerPrefs.GetString("Backend_username"));
+		Assert.Equal("", PlayerPrefs.GetString("BackEnd_q-s"));
 		Assert.False(Obj("LoginCanvas").activeSelf);
 		NoErrors();
 	}
@@ -155,12 +156,16 @@ public class OnlineTests : GameTest
 		NoErrors();
 	}
 
-	[Fact]
-	public void UploadWithTheServerGoneEndsOnTheError()
+	// The challenge fails: the server is gone, or its answer holds no q-a.
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void UploadWhoseChallengeFailsEndsOnTheError(bool serverGone)
 	{
 		LogIn();
 		EditLevel(3);
-		server.Stop();
+		if (serverGone) server.Stop();
+		else Run("set LevelEditorCanvas BackEnd serverURL " + url + "nothing/");
 		Run("click LESubMenus/SubmitButton", "frames 10");
 		Assert.Equal("Upload error!", Get<Text>("LevelEditorHint/HintPanel/TextCustom").text);
 		Assert.True(Obj("LevelEditorHint/HintPanel/BtnHideHint").activeSelf);

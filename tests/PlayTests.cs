@@ -75,6 +75,10 @@ public class PlayTests : GameTest
 		Assert.Equal(normal, Get<Rigidbody2D>("rabbit").velocity.y, 2);
 
 		StartLevel();
+		Run("mouse down 0 20", "mouse up 0 20");
+		Assert.Equal(normal, Get<Rigidbody2D>("rabbit").velocity.y, 2);
+
+		StartLevel();
 		Run("seconds 2.6");
 		Assert.Equal("1", Get<Text>("PooText").text);
 		Run("click HUDCanvas/CtrlButtonsR/PooButton", "frames 1");
@@ -392,15 +396,21 @@ public class PlayTests : GameTest
 	public void MissedStarShowsTheCardAndJumpsBack()
 	{
 		StartLevel();
-		Run("set star[1] Transform position -12,4,1", "frames 2");
+		GameObject missed = Obj("star[1]");
+		Run("set star[1] Transform position -12,4,1", "set star[2] Transform position -11,4,1", "frames 2");
 		Assert.True(Obj("TutorialCard_MissedStar/Panel").activeSelf);
 		Assert.Equal(0, Time.timeScale);
-		Assert.True(Printed("sound rabbit: missedStar"));
+		Assert.Equal(1, Count("sound rabbit: missedStar"));
 		Run("click TutorialCard_MissedStar/Panel/OkButton", "seconds 2.9");
 		Assert.False(Printed("sound rabbit: backJump"));
 		Run("seconds 0.2");
 		Assert.True(Printed("sound rabbit: backJump"));
 		Assert.Equal(1, PlayerPrefs.GetInt("TutorialCard_MissedStar"));
+
+		// The other star, passed while that jump-back ran, gets its own once the rabbit has landed.
+		missed.transform.position = new Vector3(200, 30, 1);
+		Run("set rabbit Rigidbody2D isKinematic true", "set rabbit Rigidbody2D velocity 0,0", "set rabbit Transform position 2,0,0", "seconds 2.6");
+		Assert.Equal(2, Count("sound rabbit: missedStar"));
 		NoErrors();
 	}
 
