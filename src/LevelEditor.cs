@@ -204,10 +204,7 @@ public class LevelEditor : MonoBehaviour
             else
             {
                 disableItemPlaceButtons();
-                panelWoodItems.SetActive(false);
-                panelStoneItems.SetActive(false);
                 panelGlassItems.SetActive(true);
-                panelPowerupItems.SetActive(false);
             }
 
         });
@@ -901,7 +898,6 @@ public class LevelEditor : MonoBehaviour
         // The goal is always written, even while inactive and unplaced. canPlayLevel, not the
         // file, enforces that it is placed before upload.
         writeGOData(writer, levelGoal);
-        writer.Close();
     }
 
     /// <summary>
@@ -913,16 +909,16 @@ public class LevelEditor : MonoBehaviour
     {
         string data = string.Empty;
         data += go.name + ";";
-        data += string.Empty + go.transform.position.x.ToString(CultureInfo.InvariantCulture) + ";";
-        data += string.Empty + go.transform.position.y.ToString(CultureInfo.InvariantCulture) + ";";
-        data += string.Empty + go.transform.position.z.ToString(CultureInfo.InvariantCulture) + ";";
+        data += go.transform.position.x.ToString(CultureInfo.InvariantCulture) + ";";
+        data += go.transform.position.y.ToString(CultureInfo.InvariantCulture) + ";";
+        data += go.transform.position.z.ToString(CultureInfo.InvariantCulture) + ";";
 
-        data += string.Empty + go.transform.localRotation.eulerAngles.x.ToString(CultureInfo.InvariantCulture) + ";";
-        data += string.Empty + go.transform.localRotation.eulerAngles.y.ToString(CultureInfo.InvariantCulture) + ";";
-        data += string.Empty + go.transform.localRotation.eulerAngles.z.ToString(CultureInfo.InvariantCulture) + ";";
+        data += go.transform.localRotation.eulerAngles.x.ToString(CultureInfo.InvariantCulture) + ";";
+        data += go.transform.localRotation.eulerAngles.y.ToString(CultureInfo.InvariantCulture) + ";";
+        data += go.transform.localRotation.eulerAngles.z.ToString(CultureInfo.InvariantCulture) + ";";
 
-        data += string.Empty + go.transform.localScale.x.ToString(CultureInfo.InvariantCulture) + ";";
-        data += string.Empty + go.transform.localScale.y.ToString(CultureInfo.InvariantCulture);
+        data += go.transform.localScale.x.ToString(CultureInfo.InvariantCulture) + ";";
+        data += go.transform.localScale.y.ToString(CultureInfo.InvariantCulture);
 
         writer.WriteLine(data);
     }
