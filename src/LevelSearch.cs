@@ -14,29 +14,25 @@ public class LevelSearch : MonoBehaviour
 	}
 	private void onAllNewLevelsSuccess(string result)
 	{
-		string keyValue = this.backend.getKeyValue(result, "count");
-		if (keyValue.Length > 0)
+		string count = this.backend.getKeyValue(result, "count");
+		if (count.Length > 0)
 		{
-			int num = int.Parse(keyValue);
-			for (int i = 1; i <= num; i++)
+			int levelCount = int.Parse(count);
+			for (int i = 1; i <= levelCount; i++)
 			{
 				int id = i;
-				GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.levelSelectionButton, base.transform.position, Quaternion.identity);
-				Vector3 vector = new Vector3(1f, 1f, 1f);
-				Vector3 position = gameObject.transform.position;
-				gameObject.transform.SetParent(base.transform);
+				GameObject button = UnityEngine.Object.Instantiate(this.levelSelectionButton, base.transform.position, Quaternion.identity);
+				Vector3 position = button.transform.position;
+				button.transform.SetParent(base.transform);
 				position.y = 650 - i * 120;
-				gameObject.transform.localScale = vector;
-				gameObject.transform.position = position;
-				gameObject.GetComponent<Button>().onClick.AddListener(delegate()
+				button.transform.localScale = new Vector3(1f, 1f, 1f);
+				button.transform.position = position;
+				button.GetComponent<Button>().onClick.AddListener(delegate()
 				{
 					this.downloadLevel(this.getKey(result, id, "level-id"));
 				});
-				Text[] componentsInChildren = gameObject.GetComponentsInChildren<Text>();
-				Text[] array = componentsInChildren;
-				for (int j = 0; j < array.Length; j++)
+				foreach (Text text in button.GetComponentsInChildren<Text>())
 				{
-					Text text = array[j];
 					if (text.name == "LevelCreatorTxt")
 					{
 						text.text = this.getKey(result, i, "level-creator-name");
@@ -58,31 +54,30 @@ public class LevelSearch : MonoBehaviour
 	}
 	private void onLevelDownloadSuccess(string result)
 	{
-		string keyValue = this.backend.getKeyValue(result, "level-data");
-		if (keyValue.Length > 0)
+		string levelData = this.backend.getKeyValue(result, "level-data");
+		if (levelData.Length > 0)
 		{
-			string keyValue2 = this.backend.getKeyValue(result, "level-id");
-			string text = Application.persistentDataPath + "/downloads/";
-			if (!Directory.Exists(text))
+			string levelID = this.backend.getKeyValue(result, "level-id");
+			string folder = Application.persistentDataPath + "/downloads/";
+			if (!Directory.Exists(folder))
 			{
-				Directory.CreateDirectory(text);
+				Directory.CreateDirectory(folder);
 			}
-			if (!LevelSearch.isInsideFolder(text + "level_" + keyValue2 + ".txt", text))
+			if (!LevelSearch.isInsideFolder(folder + "level_" + levelID + ".txt", folder))
 			{
 				this.onLevelDownloadFailed(result);
 				return;
 			}
-			string oldValue = "\r\n";
-			string text2 = keyValue.Replace(oldValue, string.Empty);
-			text2 = text2.Replace("\\r\\n", "\r\n");
-			StreamWriter streamWriter = new StreamWriter(text + "level_" + keyValue2 + ".txt");
-			Debug.Log(text2);
-			streamWriter.WriteLine(text2);
+			string levelText = levelData.Replace("\r\n", string.Empty);
+			levelText = levelText.Replace("\\r\\n", "\r\n");
+			StreamWriter streamWriter = new StreamWriter(folder + "level_" + levelID + ".txt");
+			Debug.Log(levelText);
+			streamWriter.WriteLine(levelText);
 			streamWriter.Close();
-			PlayerPrefs.SetString(text + "level_" + keyValue2 + ".txtCreatorName", this.backend.getKeyValue(result, "level-creator-name"));
-			PlayerPrefs.SetString(text + "level_" + keyValue2 + ".txtLevelName", this.backend.getKeyValue(result, "level-name"));
-			PlayerPrefs.SetString(text + "level_" + keyValue2 + ".txtLevelInfo", this.backend.getKeyValue(result, "level-info"));
-			PlayerPrefs.SetString("LevelEditorLoadLevel", text + "level_" + keyValue2 + ".txt");
+			PlayerPrefs.SetString(folder + "level_" + levelID + ".txtCreatorName", this.backend.getKeyValue(result, "level-creator-name"));
+			PlayerPrefs.SetString(folder + "level_" + levelID + ".txtLevelName", this.backend.getKeyValue(result, "level-name"));
+			PlayerPrefs.SetString(folder + "level_" + levelID + ".txtLevelInfo", this.backend.getKeyValue(result, "level-info"));
+			PlayerPrefs.SetString("LevelEditorLoadLevel", folder + "level_" + levelID + ".txt");
 			Application.LoadLevel("levelEditor");
 		}
 	}
@@ -108,9 +103,7 @@ public class LevelSearch : MonoBehaviour
 	}
 	private string getKey(string result, int n, string s)
 	{
-		string text = n.ToString() + "-" + s;
-		string keyValue = this.backend.getKeyValue(result, text);
-		return keyValue;
+		return this.backend.getKeyValue(result, n.ToString() + "-" + s);
 	}
 	private void Update()
 	{

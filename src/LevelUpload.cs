@@ -16,7 +16,6 @@ public class LevelUpload : MonoBehaviour
 	{
 		LevelEditorHint LEHint = GameObject.Find("LevelEditorHint").GetComponent<LevelEditorHint>();
 		float timediff = 0f;
-		float start = Time.realtimeSinceStartup;
 		RequestFailed rf = new RequestFailed(this.backend.onChallengeFailed);
 		RequestSuccess rs = new RequestSuccess(this.onChallengeSuccess);
 		this.uploadChallengeResponse = false;
@@ -44,18 +43,18 @@ public class LevelUpload : MonoBehaviour
 	}
 	private void onChallengeSuccess(string result)
 	{
-		string keyValue = this.backend.getKeyValue(result, "q-a");
-		if (keyValue.Length > 0)
+		string qA = this.backend.getKeyValue(result, "q-a");
+		if (qA.Length > 0)
 		{
 			RequestFailed rqFailed = new RequestFailed(this.onUploadFailed);
 			RequestSuccess rqSuccess = new RequestSuccess(this.onUploadSuccess);
-			string qL = this.backend.challenge(keyValue);
+			string qL = this.backend.challenge(qA);
 			StreamReader streamReader = new StreamReader(Application.persistentDataPath + "/level.txt");
 			string level_data = streamReader.ReadToEnd();
 			streamReader.Close();
-			string text = GameObject.Find("LevelEditorCanvas/LEActionPanel/LESubMenus/BackPanel/LevelName").GetComponent<InputField>().text;
-			string text2 = GameObject.Find("LevelEditorCanvas/LEActionPanel/LESubMenus/BackPanel/LevelInfo").GetComponent<InputField>().text;
-			base.StartCoroutine(this.backend.LevelUploadWWWRequest(keyValue, qL, text, level_data, text2, rqFailed, rqSuccess));
+			string levelName = GameObject.Find("LevelEditorCanvas/LEActionPanel/LESubMenus/BackPanel/LevelName").GetComponent<InputField>().text;
+			string levelInfo = GameObject.Find("LevelEditorCanvas/LEActionPanel/LESubMenus/BackPanel/LevelInfo").GetComponent<InputField>().text;
+			base.StartCoroutine(this.backend.LevelUploadWWWRequest(qA, qL, levelName, level_data, levelInfo, rqFailed, rqSuccess));
 		}
 		else
 		{
@@ -64,8 +63,8 @@ public class LevelUpload : MonoBehaviour
 	}
 	private void onUploadSuccess(string result)
 	{
-		string keyValue = this.backend.getKeyValue(result, "success");
-		if (keyValue.Length > 0)
+		string success = this.backend.getKeyValue(result, "success");
+		if (success.Length > 0)
 		{
 			this.uploadChallengeResponse = true;
 			this.errorUpload = false;

@@ -109,22 +109,22 @@ public class Login : MonoBehaviour
 	}
 	private void onChallengeSuccess(string result)
 	{
-		string keyValue = this.backEnd.getKeyValue(result, "q-a");
-		if (keyValue.Length > 0)
+		string qA = this.backEnd.getKeyValue(result, "q-a");
+		if (qA.Length > 0)
 		{
 			RequestFailed rqFailed = new RequestFailed(this.onLoginFailed);
 			RequestSuccess rqSuccess = new RequestSuccess(this.onResponseSuccess);
-			string qL = this.backEnd.challenge(keyValue);
-			Text component = GameObject.Find("LoginCanvas/RegisterPanel/ErrorTxt").GetComponent<Text>();
-			component.text = "q-l: " + qL + "\n";
-			component.text = component.text + "q-a: " + keyValue + "\n";
-			base.StartCoroutine(this.backEnd.ResponseWWWRequest(keyValue, qL, rqFailed, rqSuccess));
+			string qL = this.backEnd.challenge(qA);
+			Text registerErrorText = GameObject.Find("LoginCanvas/RegisterPanel/ErrorTxt").GetComponent<Text>();
+			registerErrorText.text = "q-l: " + qL + "\n";
+			registerErrorText.text = registerErrorText.text + "q-a: " + qA + "\n";
+			base.StartCoroutine(this.backEnd.ResponseWWWRequest(qA, qL, rqFailed, rqSuccess));
 		}
 	}
 	private void onResponseSuccess(string result)
 	{
-		string keyValue = this.backEnd.getKeyValue(result, "success");
-		if (keyValue.Length > 0)
+		string success = this.backEnd.getKeyValue(result, "success");
+		if (success.Length > 0)
 		{
 			GameObject.Find("LoginCanvas/RegisterPanel/ErrorTxt").GetComponent<Text>().text += "Challenge-Response successfull";
 		}
@@ -132,10 +132,10 @@ public class Login : MonoBehaviour
 	private void onLoginSuccess(string result)
 	{
 		this.toggleUserInput(true);
-		string keyValue = this.backEnd.getKeyValue(result, "q-id");
-		if (keyValue.Length > 0)
+		string qId = this.backEnd.getKeyValue(result, "q-id");
+		if (qId.Length > 0)
 		{
-			PlayerPrefs.SetString("BackEnd_q-id", keyValue);
+			PlayerPrefs.SetString("BackEnd_q-id", qId);
 			PlayerPrefs.SetString("BackEnd_q-s", string.Empty);
 			PlayerPrefs.SetString("Backend_username", this.usernameField.text);
 			this.cancel();
@@ -162,7 +162,6 @@ public class Login : MonoBehaviour
 	}
 	public bool needsLogin()
 	{
-		string text = PlayerPrefs.GetString("BackEnd_q-id", "0");
-		return text == "0";
+		return PlayerPrefs.GetString("BackEnd_q-id", "0") == "0";
 	}
 }
