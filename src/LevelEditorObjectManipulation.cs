@@ -49,18 +49,18 @@ public class LevelEditorObjectManipulation : MonoBehaviour
 		}
 		if (this.doSizeMinus && this.selectedObj && this.selectedObj.tag != "baseline")
 		{
-			Vector3 localScale2 = this.selectedObj.transform.localScale;
-			localScale2.x -= 0.05f;
-			localScale2.y -= 0.05f;
-			if (localScale2.x < 0.5f)
+			Vector3 localScale = this.selectedObj.transform.localScale;
+			localScale.x -= 0.05f;
+			localScale.y -= 0.05f;
+			if (localScale.x < 0.5f)
 			{
-				localScale2.x = 0.5f;
+				localScale.x = 0.5f;
 			}
-			if (localScale2.y < 0.5f)
+			if (localScale.y < 0.5f)
 			{
-				localScale2.y = 0.5f;
+				localScale.y = 0.5f;
 			}
-			this.selectedObj.transform.localScale = localScale2;
+			this.selectedObj.transform.localScale = localScale;
 		}
 		if (this.doRotateObj && this.selectedObj)
 		{
@@ -69,8 +69,8 @@ public class LevelEditorObjectManipulation : MonoBehaviour
 		if (Input.GetMouseButtonUp(0) && this.selectedObj)
 		{
 			Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
-			bool flag = Physics2D.Raycast(ray.origin, ray.direction);
-			if (!flag && !this.isBusy())
+			bool hitObject = Physics2D.Raycast(ray.origin, ray.direction);
+			if (!hitObject && !this.isBusy())
 			{
 				this.disable();
 			}
@@ -86,7 +86,7 @@ public class LevelEditorObjectManipulation : MonoBehaviour
 		{
 			return;
 		}
-		float x = this.deleteButton.GetComponent<RectTransform>().localScale.x;
+		float buttonScale = this.deleteButton.GetComponent<RectTransform>().localScale.x;
 		if (highlightOnly)
 		{
 			this.selectedObj = other;
@@ -102,33 +102,33 @@ public class LevelEditorObjectManipulation : MonoBehaviour
 		{
 			bounds = other.GetComponent<Collider2D>().bounds;
 		}
-		Vector3 vector = Camera.main.WorldToScreenPoint(bounds.max);
-		vector.z = this.deleteButton.gameObject.transform.position.z;
-		Vector3 vector2 = Camera.main.WorldToScreenPoint(bounds.min);
-		vector2.y = vector.y;
-		float num = vector.x - vector2.x;
-		if (num < 450f * x)
+		Vector3 topRight = Camera.main.WorldToScreenPoint(bounds.max);
+		topRight.z = this.deleteButton.gameObject.transform.position.z;
+		Vector3 topLeft = Camera.main.WorldToScreenPoint(bounds.min);
+		topLeft.y = topRight.y;
+		float width = topRight.x - topLeft.x;
+		if (width < 450f * buttonScale)
 		{
 			Debug.Log("J");
-			vector.x += 360f * x;
-			vector2.x -= 360f * x;
+			topRight.x += 360f * buttonScale;
+			topLeft.x -= 360f * buttonScale;
 		}
-		Vector3 vector3 = vector;
-		Vector3 v = vector2;
-		vector3.y += 530f * x;
-		v.y += 530f * x;
-		this.deleteButton.gameObject.transform.position = vector;
+		Vector3 aboveTopRight = topRight;
+		Vector3 aboveTopLeft = topLeft;
+		aboveTopRight.y += 530f * buttonScale;
+		aboveTopLeft.y += 530f * buttonScale;
+		this.deleteButton.gameObject.transform.position = topRight;
 		this.deleteButton.gameObject.SetActive(true);
 		if (other.tag != "baseline" && other.name != "FinishElements")
 		{
-			this.rotateButton.gameObject.transform.position = vector2;
+			this.rotateButton.gameObject.transform.position = topLeft;
 			this.rotateButton.gameObject.SetActive(true);
 		}
 		if (other.tag != "baseline" && other.tag != "star" && !other.name.Contains("powerup") && other.name != "FinishElements")
 		{
-			this.sizePlusButton.gameObject.transform.position = v;
+			this.sizePlusButton.gameObject.transform.position = aboveTopLeft;
 			this.sizePlusButton.gameObject.SetActive(true);
-			this.sizeMinusButton.gameObject.transform.position = vector3;
+			this.sizeMinusButton.gameObject.transform.position = aboveTopRight;
 			this.sizeMinusButton.gameObject.SetActive(true);
 		}
 		this.selectedObj = other;
@@ -140,32 +140,28 @@ public class LevelEditorObjectManipulation : MonoBehaviour
 		{
 			return;
 		}
-		SpriteRenderer component = this.selectedObj.GetComponent<SpriteRenderer>();
+		SpriteRenderer spriteRenderer = this.selectedObj.GetComponent<SpriteRenderer>();
 		Color color = new Color(1f, 1f, 1f, 1f);
 		if (doHighlight)
 		{
 			color = new Color(0.11f, 1f, 0f, 1f);
 		}
-		if (component)
+		if (spriteRenderer)
 		{
-			component.color = color;
+			spriteRenderer.color = color;
 		}
 		else
 		{
-			MeshRenderer component2 = this.selectedObj.GetComponent<MeshRenderer>();
-			if (component2)
+			if (this.selectedObj.GetComponent<MeshRenderer>())
 			{
-				SpriteRenderer[] componentsInChildren = this.selectedObj.GetComponentsInChildren<SpriteRenderer>();
-				componentsInChildren[0].enabled = doHighlight;
+				this.selectedObj.GetComponentsInChildren<SpriteRenderer>()[0].enabled = doHighlight;
 			}
 		}
 		if (this.selectedObj.name == "FinishElements")
 		{
-			GameObject[] array = GameObject.FindGameObjectsWithTag("Finish");
-			foreach (GameObject gameObject in array)
+			foreach (GameObject finishPiece in GameObject.FindGameObjectsWithTag("Finish"))
 			{
-				SpriteRenderer component3 = gameObject.GetComponent<SpriteRenderer>();
-				component3.color = color;
+				finishPiece.GetComponent<SpriteRenderer>().color = color;
 			}
 		}
 	}
@@ -173,11 +169,11 @@ public class LevelEditorObjectManipulation : MonoBehaviour
 	{
 		this.addFGButton.gameObject.SetActive(toggle);
 		Bounds bounds;
-		float x = this.deleteButton.GetComponent<RectTransform>().localScale.x;
+		float buttonScale = this.deleteButton.GetComponent<RectTransform>().localScale.x;
 		bounds = fg.GetComponent<MeshCollider>().bounds;
 		Vector3 position = Camera.main.WorldToScreenPoint(bounds.max);
 		position.z = this.addFGButton.gameObject.transform.position.z;
-		position.y -= 530f * x;
+		position.y -= 530f * buttonScale;
 		this.addFGButton.gameObject.transform.position = position;
 	}
 	public void disable()
@@ -202,8 +198,7 @@ public class LevelEditorObjectManipulation : MonoBehaviour
 			{
 				if (this.selectedObj.tag == "baseline")
 				{
-					LEForeground component = this.selectedObj.GetComponent<LEForeground>();
-					component.positionCameraToRightMostObj();
+					this.selectedObj.GetComponent<LEForeground>().positionCameraToRightMostObj();
 				}
 				UnityEngine.Object.Destroy(this.selectedObj);
 				this.disable();
