@@ -646,7 +646,7 @@ public class LevelEditor : MonoBehaviour
 
         GameObject[] baseList = GameObject.FindGameObjectsWithTag("baseline");
 
-        position.x = (float)-182.45;
+        position.x = -182.45f;
         foreach (GameObject baseItem in baseList)
         {
             if (baseItem.transform.position.x > position.x)
@@ -669,7 +669,7 @@ public class LevelEditor : MonoBehaviour
             {
                 position.x = position.x + 5;
             }
-            position.y = (float)-11.47; //Usually need to be not changed
+            position.y = -11.47f; //Usually need to be not changed
             position.z = 1;
 
 
@@ -855,42 +855,42 @@ public class LevelEditor : MonoBehaviour
     {
         using StreamWriter writer = new StreamWriter(Application.persistentDataPath + "/level.txt");
 
-        Wood[] items1 = Object.FindObjectsOfType<Wood>();
-        Stone[] items2 = Object.FindObjectsOfType<Stone>();
-        Glass[] items3 = Object.FindObjectsOfType<Glass>();
-        Powerup[] items4 = Object.FindObjectsOfType<Powerup>();
-        GameObject[] items5 = GameObject.FindGameObjectsWithTag("specialStructure");
-        GameObject[] items6 = GameObject.FindGameObjectsWithTag("star");
-        GameObject[] items7 = GameObject.FindGameObjectsWithTag("baseline");
+        Wood[] woods = Object.FindObjectsOfType<Wood>();
+        Stone[] stones = Object.FindObjectsOfType<Stone>();
+        Glass[] glasses = Object.FindObjectsOfType<Glass>();
+        Powerup[] powerups = Object.FindObjectsOfType<Powerup>();
+        GameObject[] specialStructures = GameObject.FindGameObjectsWithTag("specialStructure");
+        GameObject[] stars = GameObject.FindGameObjectsWithTag("star");
+        GameObject[] baselines = GameObject.FindGameObjectsWithTag("baseline");
 
         // The leading "1" is the file format version. loadLevel refuses to trust headers above 1.
         writer.WriteLine("1" + ";" + PlayerPrefs.GetInt("BackGroundTheme", 0) + ";" + PlayerPrefs.GetInt("Soundtrack", 0));
 
-        foreach (Wood item in items1)
+        foreach (Wood item in woods)
         {
             writeGOData(writer, item.gameObject);
         }
-        foreach (Stone item in items2)
+        foreach (Stone item in stones)
         {
             writeGOData(writer, item.gameObject);
         }
-        foreach (Glass item in items3)
+        foreach (Glass item in glasses)
         {
             writeGOData(writer, item.gameObject);
         }
-        foreach (Powerup item in items4)
+        foreach (Powerup item in powerups)
         {
             writeGOData(writer, item.gameObject);
         }
-        foreach (GameObject item in items5)
+        foreach (GameObject item in specialStructures)
         {
             writeGOData(writer, item);
         }
-        foreach (GameObject item in items6)
+        foreach (GameObject item in stars)
         {
             writeGOData(writer, item);
         }
-        foreach (GameObject item in items7)
+        foreach (GameObject item in baselines)
         {
             writeGOData(writer, item);
         }
