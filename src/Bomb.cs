@@ -104,6 +104,6 @@ public class Bomb : MonoBehaviour
             wearoff = 0;
         }
 
-        body.GetComponent<Rigidbody2D>().AddForce((Vector2)(dir.normalized * explosionForce * wearoff));
+        body.GetComponent<Rigidbody2D>().AddForce(dir.normalized * explosionForce * wearoff);
     }
 }

@@ -245,7 +245,7 @@ public class Emotions : MonoBehaviour {
 	/// </summary>
 	public void die(int gameOverSound=1)
 	{
-		AudioClip sound = (AudioClip)GetComponent<RandomFunEngine>().randomSounds[8].sounds[ gameOverSound ];
+		AudioClip sound = GetComponent<RandomFunEngine>().randomSounds[8].sounds[ gameOverSound ];
 		// AudioManager is created with new here rather than taken from a component.
 		AudioManager audioManager = new AudioManager();
 		audioManager.Play2DClipAtPoint( sound );
@@ -393,7 +393,7 @@ public class Emotions : MonoBehaviour {
 	{
 		// Plays sound 1 of randomSounds group 4 as a one-shot, so it can overlap other sounds on
 		// the same AudioSource.
-		AudioClip sound = (AudioClip)GetComponent<RandomFunEngine>().randomSounds[4].sounds[1];
+		AudioClip sound = GetComponent<RandomFunEngine>().randomSounds[4].sounds[1];
 		GetComponent<AudioSource>().PlayOneShot( sound );
 	}
 	
@@ -426,8 +426,7 @@ public class Emotions : MonoBehaviour {
 		// and the throw fails.
 		GameObject handObject = GameObject.Find("rabbit/body_complete/upper_body/arm_right/hand_right_open/DrinkMilk");
 	
-		// The cast assumes milkPrefab is a Rigidbody2D, so Instantiate returns that component.
-		Rigidbody2D r = (Rigidbody2D) Instantiate(rabbit.milkPrefab, handObject.transform.position, Quaternion.identity);
+		Rigidbody2D r = Instantiate(rabbit.milkPrefab, handObject.transform.position, Quaternion.identity);
 		// Launch velocity is up and to the right at (10, 8), with an extra one-frame push of (50,
 		// 30).
 		r.velocity = new Vector2(10,8);
@@ -446,7 +445,7 @@ public class Emotions : MonoBehaviour {
 	{
 		GameObject handObject = GameObject.Find("rabbit/body_complete/upper_body/arm_right/hand_right_open/DrinkMilk");
 	
-		Rigidbody2D r = (Rigidbody2D) Instantiate(rabbit.milkPrefab, handObject.transform.position, Quaternion.identity);
+		Rigidbody2D r = Instantiate(rabbit.milkPrefab, handObject.transform.position, Quaternion.identity);
 		r.velocity = new Vector2(10,8);
 		r.AddForce( new Vector2(50,30) );
 	}
@@ -455,7 +454,7 @@ public class Emotions : MonoBehaviour {
 	{
 		GameObject handObject = GameObject.Find("rabbit/body_complete/upper_body/arm_right/hand_right_open/DrinkElixir");
 		
-		Rigidbody2D r = (Rigidbody2D)Instantiate(rabbit.elixirPrefab, handObject.transform.position, Quaternion.identity);
+		Rigidbody2D r = Instantiate(rabbit.elixirPrefab, handObject.transform.position, Quaternion.identity);
 		r.velocity = new Vector2(10,8);
 		r.AddForce( new Vector2(50,30) );
 		

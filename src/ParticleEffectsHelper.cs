@@ -68,7 +68,7 @@ public class ParticleEffectsHelper : MonoBehaviour {
 
 	private void playAt (ParticleSystem prefab, Vector3 position) {
 		if (!prefab) return;
-		ParticleSystem ps = Instantiate(prefab, position, Quaternion.identity) as ParticleSystem;
+		ParticleSystem ps = Instantiate(prefab, position, Quaternion.identity);
 		ps.Play();
 		Destroy(ps.gameObject, 2f);
 	}

@@ -281,8 +281,7 @@ public class Player : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		int n = 0;
-		gameObject.GetComponent<ThemeSwitcher>().activateTheme(n) ;
+		gameObject.GetComponent<ThemeSwitcher>().activateTheme(0);
 
 
 		// emotions is set here, so the earlier call to activateTheme must not depend on it.
@@ -1082,7 +1081,7 @@ public class Player : MonoBehaviour {
 			holdsBomb = true;
 			canBomb = true;
 			bombsConsumed--;
-			bomb = Instantiate(bombPrefab, rightHand.transform.position, Quaternion.identity) as Rigidbody2D;
+			bomb = Instantiate(bombPrefab, rightHand.transform.position, Quaternion.identity);
 			// The held bomb is a sleeping trigger so it does not collide or fall while it is
 			// carried. Its position is set again every frame below.
 			bomb.GetComponent<Collider2D>().isTrigger = true;
@@ -1163,7 +1162,7 @@ public class Player : MonoBehaviour {
 		lastCollisionTime = Time.time;
 		if (other.gameObject.tag == "wood" || other.gameObject.tag == "glass" || other.gameObject.tag == "stone") {	
 			checkMassiveCollision ();
-			float distance = Vector2.Distance (other.contacts [0].point, (Vector2)transform.position);
+			float distance = Vector2.Distance (other.contacts [0].point, transform.position);
 			if (distance < 7) {
 				stopProtectAnimation = true;
 				emotions.protect();

@@ -15,10 +15,8 @@ public class ThemeSwitcher : MonoBehaviour {
 		BG1Quad = GameObject.Find("BG1 Quad");
 		// Scenes that have no "BG1 Quad" use "randomSky" as the sky instead.
 		if(BG1Quad == null) BG1Quad = GameObject.Find("randomSky");
-		Camera camToFind;
-		if(GameObject.Find("CameraA")) camToFind = GameObject.Find("CameraA").GetComponent<Camera>();
-		else camToFind = GameObject.Find("Camera").GetComponent<Camera>();
-		cam = camToFind;
+		if(GameObject.Find("CameraA")) cam = GameObject.Find("CameraA").GetComponent<Camera>();
+		else cam = GameObject.Find("Camera").GetComponent<Camera>();
 		Dust02 = GameObject.Find("Dust 02").GetComponent<ParticleSystem>();
 
 		// Stored before any theme is applied so that the blue theme can bring back the scene's own
@@ -51,8 +49,7 @@ public class ThemeSwitcher : MonoBehaviour {
 	/// Turns the scenery back on and stops the dust, undoing what loadSpaceTheme does.
 	/// </summary>
 	private void resetSky(Color col) {
-		RandomSky BG1;
-		BG1 = null;
+		RandomSky BG1 = null;
 
 		if(bushPlane) bushPlane.SetActive(true);
 		if(hillPlane) hillPlane.SetActive(true);
@@ -104,7 +101,7 @@ public class ThemeSwitcher : MonoBehaviour {
 		if(BG1Quad) BG1Quad.SetActive(false);
 		
 		if(cam) {
-			cam.backgroundColor = cl;;
+			cam.backgroundColor = cl;
 			cam.orthographicSize = 4f;
 		}
 

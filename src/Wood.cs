@@ -50,7 +50,7 @@ public class Wood : IDraggable
         {
             // Random.Range with ints excludes the upper value; an empty array throws here.
             int wrandom = Random.Range(0, breakingSound.Length);
-            new AudioManager().Play2DClipAtPoint(breakingSound[wrandom] as AudioClip);
+            new AudioManager().Play2DClipAtPoint(breakingSound[wrandom]);
             if (isBurned) {
                 ParticleEffectsHelper.Instance.BreakingBurnedWood(gameObject.transform.position);
             }

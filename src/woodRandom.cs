@@ -30,7 +30,7 @@ public class woodRandom : MonoBehaviour {
 		{
 			// An empty breakingSound array throws here.
 			int wrandom = Random.Range(0, breakingSound.Length);
-			new AudioManager().Play2DClipAtPoint(breakingSound[wrandom] as AudioClip);
+			new AudioManager().Play2DClipAtPoint(breakingSound[wrandom]);
 			if (isBurned) {
 				ParticleEffectsHelper.Instance.BreakingBurnedWood(gameObject.transform.position);
 			}
