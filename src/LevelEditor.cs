@@ -667,7 +667,7 @@ public class LevelEditor : MonoBehaviour
             position.x = position.x + 49.9f;
             if (withOffset == true)
             {
-                position.x = position.x + 5;
+                position.x = position.x + LEForeground.PLACEOFFSET;
             }
             position.y = -11.47f; //Usually need to be not changed
             position.z = 1;
