@@ -62,27 +62,27 @@ public class ScoreboardMenu : MonoBehaviour
         resultText = GameObject.Find("ScoreboardPanel/ResultText").GetComponent<Text>();
 
 		// register buttons
-		GameObject go2 = GameObject.Find ("ScoreboardPanel/ButtonPanel/RepeatButton");
-		if (go2) {
-			Button buttonReplay = go2.GetComponent<Button> ();
+		GameObject panelButton = GameObject.Find ("ScoreboardPanel/ButtonPanel/RepeatButton");
+		if (panelButton) {
+			Button buttonReplay = panelButton.GetComponent<Button> ();
 			buttonReplay.onClick.AddListener (delegate{
 				StartCoroutine(PlaySoundAneLoadLevel(1));
 			});
 		}
 
 
-		go2 = GameObject.Find ("ScoreboardPanel/ButtonPanel/NextLevelButton");
-		if (go2) {
-			Button buttonLevelSelect = go2.GetComponent<Button> ();
-			buttonLevelSelect.onClick.AddListener (delegate{
+		panelButton = GameObject.Find ("ScoreboardPanel/ButtonPanel/NextLevelButton");
+		if (panelButton) {
+			Button buttonNextLevel = panelButton.GetComponent<Button> ();
+			buttonNextLevel.onClick.AddListener (delegate{
 				StartCoroutine(PlaySoundAneLoadLevel(2));
 			});
 		}
 
-		go2 = GameObject.Find ("ScoreboardPanel/ButtonPanel/LevelSelectButton");
-		if (go2) {
-			Button buttonBacktoMainMenu = go2.GetComponent<Button> ();
-			buttonBacktoMainMenu.onClick.AddListener (delegate{
+		panelButton = GameObject.Find ("ScoreboardPanel/ButtonPanel/LevelSelectButton");
+		if (panelButton) {
+			Button buttonLevelSelect = panelButton.GetComponent<Button> ();
+			buttonLevelSelect.onClick.AddListener (delegate{
 				StartCoroutine(PlaySoundAneLoadLevel(3));
 			});
 		}
@@ -149,10 +149,10 @@ public class ScoreboardMenu : MonoBehaviour
 
 			// deactivate next button if no star is collected
 			if (rabbit.getCollectedStars () == 0 && GameObject.Find ("ScoreboardPanel/ButtonPanel")) {
-				Button buttonLevelSelect = GameObject.Find ("ScoreboardPanel/ButtonPanel/NextLevelButton").GetComponent<Button> ();
+				Button buttonNextLevel = GameObject.Find ("ScoreboardPanel/ButtonPanel/NextLevelButton").GetComponent<Button> ();
 				// Disabling the Button stops clicks, and hiding its image removes it from view.
-				buttonLevelSelect.enabled = false;
-				buttonLevelSelect.image.enabled = false;			
+				buttonNextLevel.enabled = false;
+				buttonNextLevel.image.enabled = false;			
 			}
 
 		}
