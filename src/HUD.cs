@@ -69,7 +69,7 @@ public class HUD : MonoBehaviour
 				rabbit.goctrlName + "/JumpButton").GetComponent<Button> ();
 		Button jumpbackButton = GameObject.Find ("HUDCanvas/" +
 				rabbit.goctrlName + "/JumpbackButton").GetComponent<Button> ();
-		Button headButton = GameObject.Find ("HUDCanvas/" +
+		Button pooButton = GameObject.Find ("HUDCanvas/" +
 				rabbit.goctrlName + "/PooButton").GetComponent<Button> ();
 		
 		panelLevelStart = GameObject.Find ("HUDCanvas/LevelStartPanel");
@@ -112,7 +112,7 @@ public class HUD : MonoBehaviour
 		funStuffButton.onClick.AddListener(delegate { rabbit.doRabbitFunAtStart();});
 		
 		magicBallButton.onClick.AddListener (delegate {rabbit.DoPowerUpBomb ();});
-		headButton.onClick.AddListener (delegate {rabbit.DoPowerUpHighJump ();});
+		pooButton.onClick.AddListener (delegate {rabbit.DoPowerUpHighJump ();});
 		wallCrackerButton.onClick.AddListener (delegate {rabbit.DoPowerUpWallCracker ();});
 		
 		jumpButton.onClick.AddListener (delegate {rabbit.buttonJump ();});

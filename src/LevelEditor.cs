@@ -329,8 +329,7 @@ public class LevelEditor : MonoBehaviour
             }
         });
 
-        Button runLEbtn = GameObject.Find("LevelEditorCanvas/ItemButtons/LEMenuButton").GetComponent<Button>();
-        runLEbtn.onClick.AddListener(() =>
+        runstopLEBtn.onClick.AddListener(() =>
         {
             // The menu button doubles as a stop button during a test. It calls whichever run
             // button started the test, and the Player flag tells them apart.

@@ -709,14 +709,14 @@ public class Player : MonoBehaviour {
 		isStartButtonPressed = true;
 	}
 	public void togglePause () {
-		Animator HUDCanvasAnimator = GameObject.Find ("PauseCanvas").GetComponent<Animator> ();
+		Animator pauseCanvasAnimator = GameObject.Find ("PauseCanvas").GetComponent<Animator> ();
 		if (Time.timeScale > 0) {
 			Time.timeScale = 0;
-			HUDCanvasAnimator.SetTrigger ("slideIN");
+			pauseCanvasAnimator.SetTrigger ("slideIN");
 
 		} else {
 			Time.timeScale = 1;
-			HUDCanvasAnimator.SetTrigger ("slideOUT");
+			pauseCanvasAnimator.SetTrigger ("slideOUT");
 		}
 
 	}

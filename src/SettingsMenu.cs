@@ -48,8 +48,8 @@ public class SettingsMenu : MonoBehaviour
 			toggleRight = GameObject.Find ("ToggleRightHander").GetComponent<Toggle> ();
 
 			// The default of 1 selects the right-hand toggle; only a stored 0 selects left.
-			int leftHander = PlayerPrefs.GetInt("GameControlSide", 1);
-			if (leftHander == 0) {
+			int gameControlSide = PlayerPrefs.GetInt("GameControlSide", 1);
+			if (gameControlSide == 0) {
 				toggleLeft.isOn = true;
 			} else {
 				toggleRight.isOn = true;
